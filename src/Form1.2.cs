@@ -11,10 +11,9 @@ namespace EasyMiner {
                {
                    string result = client.DownloadString(dataServer.api_url + textBox_address.Text);
                    dataPoolAPI = Newtonsoft.Json.JsonConvert.DeserializeObject(result.ToString());
-                   // dataPoolAPI is dynamic, so the division follows the runtime type: an integer
-                   // hashrate of 1500000 shows "1 MH", not 1.5.
-                   labelHashrate30m.Text = (dataPoolAPI.currentHashrate / 1000000).ToString() + " MH";
-                   labelHashrate3h.Text = (dataPoolAPI.hashrate / 1000000).ToString() + " MH";
+                   // dataPoolAPI is dynamic, so the hashrate is cast to double: 1500000 shows "1.5 MH".
+                   labelHashrate30m.Text = ((double)dataPoolAPI.currentHashrate / 1000000).ToString() + " MH";
+                   labelHashrate3h.Text = ((double)dataPoolAPI.hashrate / 1000000).ToString() + " MH";
 
                    if (dataPoolAPI.stats.blocksFound != null)
                    {
@@ -29,10 +28,9 @@ namespace EasyMiner {
 
                    if (dataPoolAPI.stats.immature != null || dataPoolAPI.stats.balance != null)
                    {
-                       // Both values are cast even when only one is non-null, so a missing
-                       // immature or balance fails here.
-                       double unverifiedBalance = (double)dataPoolAPI.stats.immature;
-                       unverifiedBalance += (double)dataPoolAPI.stats.balance;
+                       // A missing immature or balance counts as 0.
+                       double unverifiedBalance = (double)(dataPoolAPI.stats.immature ?? 0);
+                       unverifiedBalance += (double)(dataPoolAPI.stats.balance ?? 0);
 
                        // Divides by 1e9 and keeps four decimals: 2500000000 shows "2.5000".
                        labelPending.Text = ((double)(unverifiedBalance / 1000000000)).ToString("F4");
