@@ -28,9 +28,9 @@ namespace EasyMiner {
 
                    if (dataPoolAPI.stats.immature != null || dataPoolAPI.stats.balance != null)
                    {
-                       // A missing immature or balance counts as 0.
-                       double unverifiedBalance = (double)(dataPoolAPI.stats.immature ?? 0);
-                       unverifiedBalance += (double)(dataPoolAPI.stats.balance ?? 0);
+                       // A missing or null immature or balance counts as 0.
+                       double unverifiedBalance = (double?)dataPoolAPI.stats.immature ?? 0;
+                       unverifiedBalance += (double?)dataPoolAPI.stats.balance ?? 0;
 
                        // Divides by 1e9 and keeps four decimals: 2500000000 shows "2.5000".
                        labelPending.Text = ((double)(unverifiedBalance / 1000000000)).ToString("F4");

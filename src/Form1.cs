@@ -129,8 +129,8 @@ namespace EasyMiner
                             // caulcuate pending - valid for Nanopool, add for pools
                             if (dataPoolAPI.stats.immature != null || dataPoolAPI.stats.balance != null)
                             {
-                                // A missing immature or balance counts as 0.
-                                labelPending.Text = (((double)(dataPoolAPI.stats.immature ?? 0) + (double)(dataPoolAPI.stats.balance ?? 0)) / 1000000000).ToString("F4");
+                                // A missing or null immature or balance counts as 0.
+                                labelPending.Text = ((((double?)dataPoolAPI.stats.immature ?? 0) + ((double?)dataPoolAPI.stats.balance ?? 0)) / 1000000000).ToString("F4");
                             }
                             if (dataPoolAPI.stats.lastShare != null)
                             {

@@ -19,7 +19,7 @@ namespace EasyMiner.Tests
             Directory.SetCurrentDirectory(folder);
             long lastShare = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60;
             File.WriteAllText("full", "{currentHashrate:152500000,hashrate:1500000,paymentsTotal:3,workersTotal:2,stats:{blocksFound:1,immature:1500000000,balance:1000000000,paid:7250000000,lastShare:" + lastShare + "}}");
-            File.WriteAllText("partial", "{currentHashrate:0,hashrate:0,stats:{balance:3000000000}}");
+            File.WriteAllText("partial", "{currentHashrate:1500000,hashrate:0,stats:{immature:null,balance:3000000000}}");
         }
 
         public void Dispose()
@@ -74,12 +74,13 @@ namespace EasyMiner.Tests
         [Fact]
         public void MiningStartsPollsAndStops()
         {
-            Show(new Config { address = "full", miner = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../stubs/miner")) });
+            Show(new Config { address = "partial", miner = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../stubs/miner")) });
             Button startMining = Get<Button>("startMining");
             startMining.PerformClick();
             Pump(6000);
             Assert.False(startMining.Enabled);
-            Assert.Equal("152.5 MH", Get<Label>("labelHashrate30m").Text);
+            Assert.Equal("1.5 MH", Get<Label>("labelHashrate30m").Text);
+            Assert.Equal("3.0000", Get<Label>("labelPending").Text);
 
             Get<Button>("stopMining").PerformClick();
             Pump(5500);
