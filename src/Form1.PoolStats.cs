@@ -10,7 +10,7 @@ namespace EasyMiner {
                using (var client = new System.Net.WebClient())
                {
                    string result = client.DownloadString(dataServer.api_url + textBox_address.Text);
-                   dataPoolAPI = Newtonsoft.Json.JsonConvert.DeserializeObject(result.ToString());
+                   dataPoolAPI = Newtonsoft.Json.JsonConvert.DeserializeObject(result);
                    // dataPoolAPI is dynamic, so the hashrate is cast to double: 1500000 shows "1.5 MH".
                    labelHashrate30m.Text = ((double)dataPoolAPI.currentHashrate / 1000000).ToString() + " MH";
                    labelHashrate3h.Text = ((double)dataPoolAPI.hashrate / 1000000).ToString() + " MH";
@@ -33,7 +33,7 @@ namespace EasyMiner {
                        unverifiedBalance += (double?)dataPoolAPI.stats.balance ?? 0;
 
                        // Divides by 1e9 and keeps four decimals: 2500000000 shows "2.5000".
-                       labelPending.Text = ((double)(unverifiedBalance / 1000000000)).ToString("F4");
+                       labelPending.Text = (unverifiedBalance / 1000000000).ToString("F4");
                    }
 
                    if (dataPoolAPI.stats.lastShare != null)

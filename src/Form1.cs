@@ -115,7 +115,7 @@ namespace EasyMiner
                             var json = client.DownloadString(dataServer.api_url + textBox_address.Text);
                             // Deserialized without a type, so dataPoolAPI is dynamic and a missing
                             // field only fails when it is read.
-                            dataPoolAPI = JsonConvert.DeserializeObject(json.ToString());
+                            dataPoolAPI = JsonConvert.DeserializeObject(json);
                             labelHashrate30m.Text = ((double)dataPoolAPI.currentHashrate / 1000000).ToString() + " MH";
                             labelHashrate3h.Text = ((double)dataPoolAPI.hashrate / 1000000).ToString() + " MH";
                             if (dataPoolAPI.stats.blocksFound != null)
@@ -126,7 +126,7 @@ namespace EasyMiner
                             {
                                 labelPaymentsTotal.Text = dataPoolAPI.paymentsTotal.ToString();
                             }
-                            // caulcuate pending - valid for Nanopool, add for pools
+                            // calculate pending - valid for Nanopool, add for pools
                             if (dataPoolAPI.stats.immature != null || dataPoolAPI.stats.balance != null)
                             {
                                 // A missing or null immature or balance counts as 0.
